@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Collections;
-using Zentevik.SolriLix.Platform.PlatformDatabaseLibrary;
 using System.IO;
 using System.Xml;
 using System.Windows.Forms;

@@ -1,5 +1,4 @@
 using System;
-using Zentevik.SolriLix.Platform.PlatformDatabaseLibrary;
 
 
 namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
@@ -60,9 +59,6 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
             : this()
         {
             Description = description;
-            // Overrides the NotRun set by the parameterless constructor, so described steps start
-            // as NeedWorkaround until executed or reset.
-            Status = RunStatus.NeedWorkaround;
         }
 
         /// <summary>
