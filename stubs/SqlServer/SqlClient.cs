@@ -67,6 +67,12 @@ namespace System.Data.SqlClient
     {
         /// <summary>T-SQL's "select top N ..." is SQLite's "select ... limit N".</summary>
         private static readonly Regex selectTop = new Regex(@"^\s*select\s+top\s+(\d+)\s+(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        /// <summary>
+        /// SQL Server takes the names in "order by" from the select list first, so "order by x"
+        /// after "t.x" in the select list is not ambiguous; in SQLite it is unless the select
+        /// becomes a subquery.
+        /// </summary>
+        private static readonly Regex orderBy = new Regex(@"^(\s*select\s.*)\sorder\s+by\s+(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private readonly string commandText;
 
         public SqlCommand(string cmdText, SqlConnection connection)
@@ -94,7 +100,7 @@ namespace System.Data.SqlClient
 
         private SqliteCommand CreateCommand()
         {
-            var command = new SqliteCommand(selectTop.Replace(commandText, "select $2 limit $1"), Connection.Catalog);
+            var command = new SqliteCommand(selectTop.Replace(orderBy.Replace(commandText, "select * from ($1) order by $2"), "select $2 limit $1"), Connection.Catalog);
             foreach (SqlParameter parameter in Parameters)
             {
                 // SqlClient takes a parameter's name with or without its '@'.
