@@ -59,8 +59,8 @@ namespace System.Data.SqlClient
             Value = value;
         }
 
-        public string ParameterName { get; set; }
-        public object Value { get; set; }
+        public string ParameterName { get; }
+        public object Value { get; }
     }
 
     public class SqlCommand
@@ -81,7 +81,7 @@ namespace System.Data.SqlClient
             Connection = connection;
         }
 
-        public SqlConnection Connection { get; set; }
+        public SqlConnection Connection { get; }
 
         public List<SqlParameter> Parameters { get; } = new List<SqlParameter>();
 
