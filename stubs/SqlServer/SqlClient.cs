@@ -13,7 +13,8 @@ namespace System.Data.SqlClient
 {
     public class SqlConnection
     {
-        private readonly string connectionString;
+        private readonly string catalogName;
+        private readonly string file;
         internal SqliteConnection Catalog;
 
         static SqlConnection()
@@ -24,18 +25,18 @@ namespace System.Data.SqlClient
 
         public SqlConnection(string connectionString)
         {
-            this.connectionString = connectionString;
-        }
-
-        public void Open()
-        {
             var builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
             string dataSource = (string)builder["Data Source"];
-            string catalog = (string)builder["Initial Catalog"];
-            string file = Path.Combine(dataSource.Substring(dataSource.LastIndexOf('\\') + 1), catalog);
+            catalogName = (string)builder["Initial Catalog"];
+            file = Path.Combine(dataSource.Substring(dataSource.LastIndexOf('\\') + 1), catalogName);
+        }
+
+        /// <summary>The catalog's file is looked up when the connection opens.</summary>
+        public void Open()
+        {
             if (!File.Exists(file))
             {
-                throw new InvalidOperationException("Cannot open database \"" + catalog + "\" requested by the login. The login failed.");
+                throw new InvalidOperationException("Cannot open database \"" + catalogName + "\" requested by the login. The login failed.");
             }
             Catalog = new SqliteConnection("Data Source=" + file);
             Catalog.Open();
