@@ -124,20 +124,26 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
         {
             var connection = new SqlConnection(String.Format(connectionString, "ps_Server"));
             connection.Open();
-            string query = "select scan_db_label from scan_protocol_databases";
-            SqlCommand selectCommand = new SqlCommand(query, connection);
-            SqlDataReader reader = selectCommand.ExecuteReader();
-            var slotNames = new List<string>();
-            string val;
-            while (reader.Read())
+            try
             {
-                val = reader[0].ToString();
-                if (val.StartsWith("Slot"))
-                    slotNames.Add(val);
+                string query = "select scan_db_label from scan_protocol_databases";
+                SqlCommand selectCommand = new SqlCommand(query, connection);
+                SqlDataReader reader = selectCommand.ExecuteReader();
+                var slotNames = new List<string>();
+                string val;
+                while (reader.Read())
+                {
+                    val = reader[0].ToString();
+                    if (val.StartsWith("Slot"))
+                        slotNames.Add(val);
+                }
+                reader.Close();
+                return slotNames;
             }
-            reader.Close();
-            connection.Close();
-            return slotNames;
+            finally
+            {
+                connection.Close();
+            }
         }
 
         public static List<EntityData> GetTrailingSpaceExamcardsInDb()
@@ -210,15 +216,21 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
             SqlCommand selectCommand = new SqlCommand(query, connection);
             var examcards = new List<EntityData>();
             connection.Open();
-            SqlDataReader reader = selectCommand.ExecuteReader();
-            while (reader.Read())
+            try
             {
-                var examcard = new EntityData();
-                examcard.RelativePathInDb = reader["relPos"].ToString() + "\\" + reader["phyName"].ToString();
-                examcards.Add(examcard);
+                SqlDataReader reader = selectCommand.ExecuteReader();
+                while (reader.Read())
+                {
+                    var examcard = new EntityData();
+                    examcard.RelativePathInDb = reader["relPos"].ToString() + "\\" + reader["phyName"].ToString();
+                    examcards.Add(examcard);
+                }
+                reader.Close();
             }
-            reader.Close();
-            connection.Close();
+            finally
+            {
+                connection.Close();
+            }
 
             return examcards;
         }

@@ -30,7 +30,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
             databasePath = dbPath;
             decodedCharacters = new Hashtable();
             // Assigning the setter fills the decode table with one "$" + ASCII-code key per
-            // character, plus one for '$' itself; Decode is empty until this runs.
+            // character, plus one for '$' itself; the table is empty until this runs.
             InvalidCharacters = new char[] { '/', '\\', ':', '*', '?', '\"', '<', '>', '|', '.' };
         }
 
@@ -97,14 +97,17 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
         public string Decode(string str)
         {
             string returnValue = str;
+            string escapedEscape = EscapeCharacter + ((int)EscapeCharacter).ToString();
             foreach (string key in decodedCharacters.Keys)
             {
                 // The presence check runs against the input string, while replacement runs on the
                 // progressively rewritten copy.
-                if (str.IndexOf(key) != -1)
+                if (key != escapedEscape && str.IndexOf(key) != -1)
                     returnValue = returnValue.Replace(key, (string)decodedCharacters[key]);
             }
-            return returnValue;
+            // '$' itself is decoded last, so that the digits after an escaped '$' are never read as
+            // another code.
+            return returnValue.Replace(escapedEscape, EscapeCharacter.ToString());
         }
 
         /// <summary>

@@ -125,13 +125,13 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
         public static List<TestSteps> GetValidScenarios(string targetRelease, string currentRelease)
         {
             string slotXmlFile = "";
-            // Prefix tests overlap, so scenario 4 is computed with !scenario1 to keep "5.1.531"
-            // out of the general "5.1" group.
+            // Prefix tests overlap, so scenario 4 is computed with !scenario1 and !scenario3 to keep
+            // "5.1.531" and "5.1.20" out of the general "5.1" group.
             bool scenario1 = currentRelease.StartsWith("5.3.1") || currentRelease.StartsWith("3.2.531") || currentRelease.StartsWith("6.0.531") || currentRelease.StartsWith("5.1.531");
             bool scenario2 = currentRelease.StartsWith("5.3.0") || currentRelease.StartsWith("3.2.530") || currentRelease.StartsWith("6.0.530");
             bool scenario2A = currentRelease.StartsWith("5.3.0.3");
             bool scenario3 = currentRelease.StartsWith("5.2") || currentRelease.StartsWith("3.2.20") || currentRelease.StartsWith("6.0.1") || currentRelease.StartsWith("5.1.20");
-            bool scenario4 = !scenario1 && (currentRelease.StartsWith("5.1") || currentRelease.StartsWith("3.2.7") || currentRelease.StartsWith("3.2.10") || currentRelease.StartsWith("3.2.12") || currentRelease.StartsWith("4.1.7") || currentRelease.StartsWith("4.1.9") || currentRelease.StartsWith("4.1.12") || currentRelease.StartsWith("6.0.0"));
+            bool scenario4 = !scenario1 && !scenario3 && (currentRelease.StartsWith("5.1") || currentRelease.StartsWith("3.2.7") || currentRelease.StartsWith("3.2.10") || currentRelease.StartsWith("3.2.12") || currentRelease.StartsWith("4.1.7") || currentRelease.StartsWith("4.1.9") || currentRelease.StartsWith("4.1.12") || currentRelease.StartsWith("6.0.0"));
             // Scenario 5 is the fallback for any other 3.x or 4.x release not claimed by scenarios
             // 1 to 4.
             bool scenario5 = !scenario4 && !scenario3 && !scenario2 && !scenario1 && (currentRelease.StartsWith("3.") || currentRelease.StartsWith("4."));
@@ -303,7 +303,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
             // the "Other" folder GUID directly under the database is shown as "Other".
             string defaultDbName = dbName.Replace(".pdb", "");
             labelWithPath = defaultDbName + "\\" + labelWithPath;
-            labelWithPath = labelWithPath.Replace(dbName + "\\" + ConfigurationInfo.OtherFolderGuid, "Other");
+            labelWithPath = labelWithPath.Replace(defaultDbName + "\\" + ConfigurationInfo.OtherFolderGuid, "Other");
             return labelWithPath;
         }
 
@@ -336,12 +336,15 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
         public static string Decode(string str)
         {
             string returnValue = str;
+            string escapedEscape = escapeCharacter + ((int)escapeCharacter).ToString();
             foreach (string key in decodedCharacters.Keys)
             {
-                if (str.IndexOf(key) != -1)
+                if (key != escapedEscape && str.IndexOf(key) != -1)
                     returnValue = returnValue.Replace(key, (string)decodedCharacters[key]);
             }
-            return returnValue;
+            // '$' itself is decoded last, so that the digits after an escaped '$' are never read as
+            // another code.
+            return returnValue.Replace(escapedEscape, escapeCharacter.ToString());
         }
     }
 }

@@ -33,6 +33,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification.Tests
         [InlineData("5.3.0", "5.1.7.2", "SlotInfo PathInFileSystem IndexFile InvalidECFolderForCurrentRelease Simon Rct")]
         [InlineData("5.3.1", "5.1.7.2", "SlotInfo PathInFileSystem InvalidECFolderForCurrentRelease Simon Rct")]
         [InlineData("5.3.0", "5.2.1.0", "SlotInfo PathInFileSystem PathTestInDb DuplicateEntitiesInDB InvalidECFolderForCurrentRelease Simon Rct")]
+        [InlineData("5.3.0", "5.1.20.2", "SlotInfo PathInFileSystem PathTestInDb DuplicateEntitiesInDB InvalidECFolderForCurrentRelease Simon Rct")]
         [InlineData("5.3.1", "5.3.0.1", "DuplicateEntitiesInDB FolderNameSpace InvalidECFolderForCurrentRelease Simon Rct")]
         [InlineData("5.3.1", "5.3.0.3", "DuplicateEntitiesInDB InvalidECFolderForCurrentRelease Simon Rct")]
         [InlineData("5.3.0", "4.2.1.0", "PathInFileSystem IndexFile InvalidECFolderForCurrentRelease Simon Rct")]
