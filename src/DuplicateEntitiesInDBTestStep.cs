@@ -67,7 +67,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 
                     if (hasNewProblems||hasNewFoPath)
                     {
-                        Workaround += "Default Hospital Database issues:\n----------------------------------------------------\n\n";
+                        Workaround += TestHelper.DefaultDbIssueHeader;
                         if (hasNewProblems)
                         {
                             Workaround += "Rename the following duplicate Examcards:\n\n";
@@ -83,7 +83,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
                     }
                     if(hasExtraProblems||hasExtraFoPath)
                     {
-                        Workaround += "Slot Database issues:\n---------------------------------\n\n";
+                        Workaround += TestHelper.SlotDbIssueHeader;
                         if (hasExtraProblems)
                         {
                             Workaround += "Rename the following duplicate Examcards:\n\n";

@@ -45,13 +45,13 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 					}
 					if (!string.IsNullOrEmpty(stringBuilder.ToString()))
 					{
-						Workaround += "Default Hospital Database issues:\n----------------------------------------------------\n\n";
+						Workaround += TestHelper.DefaultDbIssueHeader;
 						Workaround += stringBuilder.ToString();
 						Workaround += "\n\n";
 					}
 					if (!string.IsNullOrEmpty(stringBuilder2.ToString()))
 					{
-						Workaround += "Slot Database issues:\n---------------------------------\n\n";
+						Workaround += TestHelper.SlotDbIssueHeader;
 						Workaround += stringBuilder2.ToString();
 					}
 				}

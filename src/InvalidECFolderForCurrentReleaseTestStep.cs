@@ -25,12 +25,12 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 
                 if (isR4OrEarlier)
                 {
-                    foldersOrFilesToLookFor.Add(@"G:\site\ecdatabase\scanprotocols.pdb");
+                    foldersOrFilesToLookFor.Add(ConfigurationInfo.R51DatabaseLocation);
                     foldersOrFilesToLookFor.AddRange(GetEcdbBackups());
                 }
                 else if (isR51)
                 {
-                    foldersOrFilesToLookFor.Add(@"G:\site\ecdatabase\ppdb.dat");
+                    foldersOrFilesToLookFor.Add(ConfigurationInfo.R4DatabaseLocation);
                     foldersOrFilesToLookFor.AddRange(GetEcdbBackups());
                 }
                 else

@@ -34,14 +34,14 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 
                     string path = "";
                     bool hasExamcardsInDatabase = false;
-                    path = Path.Combine(databasePath, "Hospital");
+                    path = Path.Combine(databasePath, ConfigurationInfo.HospitalDirectoryName);
 
                     var lengthyExamcards = new List<string>();
                     lengthyExamcards.AddRange(LengthyNamesInDirectory(path));
                     if (lengthyExamcards.Count > 0)
                     {
                         hasExamcardsInDatabase = true;
-                        Workaround = "Default Hospital Database issues:\n----------------------------------------------------\n\n";
+                        Workaround = TestHelper.DefaultDbIssueHeader;
                         Workaround += String.Join("\n", lengthyExamcards.ToArray());
                         Workaround += "\n\n";
                     }
@@ -54,7 +54,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
                     if (lengthyExamcards.Count > 0)
                     {
                         hasExamcardsInDatabase = true;
-                        Workaround += "Slot Database issues:\n---------------------------------\n\n";
+                        Workaround += TestHelper.SlotDbIssueHeader;
                         Workaround += String.Join("\n", lengthyExamcards.ToArray());
                     }
 
@@ -108,9 +108,9 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
                     string fullName = f.FullName;
                     string relativePath = fullName.Substring(fullName.IndexOf(matchString));
                     
-                    if ((Path.Combine(ConfigurationInfo.exportLocation, Path.Combine(exportLocation, relativePath)).Length) > 260)
+                    if ((Path.Combine(ConfigurationInfo.exportLocation, Path.Combine(exportLocation, relativePath)).Length) > ConfigurationInfo.MaxFilePathLength)
                     {
-                        relativePath = relativePath.Replace(@"Hospital\{B1860723-4F8F-476e-8075-D42C65706693}", "Other");
+                        relativePath = relativePath.Replace(ConfigurationInfo.HospitalDirectoryName + "\\" + ConfigurationInfo.OtherFolderGuid, ConfigurationInfo.OtherFolderName);
                         lengthyExamcards.Add(TestHelper.Decode(relativePath));
                     }
                 }

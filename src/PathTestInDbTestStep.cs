@@ -32,7 +32,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
                     foreach (var examcard in DBChecker.GetAllUserExamcardsInDb())
                     {
                         string relativePath = examcard.LabelPathInDb.Substring(examcard.LabelPathInDb.IndexOf("\\") + 1);
-                        if ((path + "\\" + relativePath).Length > 260)
+                        if ((path + "\\" + relativePath).Length > ConfigurationInfo.MaxFilePathLength)
                         {
                             hasLongerExamcard = true;
                             if (examcard.IsDefaultDb)
@@ -50,13 +50,13 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 
                         if (!string.IsNullOrEmpty(defaultDbString.ToString()))
                         {
-                            Workaround += "Default Hospital Database issues:\n----------------------------------------------------\n\n";
+                            Workaround += TestHelper.DefaultDbIssueHeader;
                             Workaround += defaultDbString.ToString();
                             Workaround += "\n";
                         }
                         if (!string.IsNullOrEmpty(extraDbString.ToString()))
                         {
-                            Workaround += "Slot Database issues:\n---------------------------------\n\n";
+                            Workaround += TestHelper.SlotDbIssueHeader;
                             Workaround += extraDbString.ToString();
                         }
                     }

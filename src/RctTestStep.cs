@@ -41,7 +41,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 			string text = "sitemap.xml";
 			// sitemap.xml sits on the G: site drive for earlier releases and under the program
 			// folder for r519OrAbove.
-			path = ((!r519OrAbove) ? "G:\\site" : "C:\\Program Files (x86)\\zentevik\\psa\\4.2\\etc\\");
+			path = ((!r519OrAbove) ? ConfigurationInfo.SiteLocation : "C:\\Program Files (x86)\\zentevik\\psa\\4.2\\etc\\");
 			if (File.Exists(Path.Combine(path, text)))
 			{
 				XmlDocument xmlDocument = new XmlDocument();

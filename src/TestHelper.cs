@@ -294,7 +294,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
         public static string GetViewSpecificLabel(EntityData entity)
         {
             string labelWithPath = entity.LabelPathInDb;
-            string dbName = "Hospital";
+            string dbName = ConfigurationInfo.HospitalDirectoryName;
             if (!entity.IsDefaultDb)
             {
                 dbName = entity.DbName;
@@ -303,7 +303,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
             // the "Other" folder GUID directly under the database is shown as "Other".
             string defaultDbName = dbName.Replace(".pdb", "");
             labelWithPath = defaultDbName + "\\" + labelWithPath;
-            labelWithPath = labelWithPath.Replace(defaultDbName + "\\" + ConfigurationInfo.OtherFolderGuid, "Other");
+            labelWithPath = labelWithPath.Replace(defaultDbName + "\\" + ConfigurationInfo.OtherFolderGuid, ConfigurationInfo.OtherFolderName);
             return labelWithPath;
         }
 
