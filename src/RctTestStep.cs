@@ -10,7 +10,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 	{
 		private bool r519OrAbove;
 
-		private string relaseNr;
+		private string currentRelease;
 
 		/// <summary>
 		/// Keys are stored in lowercase, and Execute lowercases both the symbol attribute and the
@@ -19,11 +19,11 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 		/// </summary>
 		private Dictionary<string, string> validAttributesCollection = new Dictionary<string, string>();
 
-		public RctTestStep(bool r519OrAbove, string currentRelase)
+		public RctTestStep(bool r519OrAbove, string currentRelease)
 			: base("RCT Check")
 		{
 			this.r519OrAbove = r519OrAbove;
-			relaseNr = currentRelase;
+			this.currentRelease = currentRelease;
 			validAttributesCollection.Add("__OCM_SCHEME__".ToLower(), string.Empty);
 			validAttributesCollection.Add("__OCM_ADDRESS__".ToLower(), string.Empty);
 			validAttributesCollection.Add("__OCM_PORT__".ToLower(), string.Empty);
@@ -37,37 +37,32 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 
 		public override void Execute()
 		{
-			string path = string.Empty;
-			string text = "sitemap.xml";
+			string siteMapFileName = "sitemap.xml";
 			// sitemap.xml sits on the G: site drive for earlier releases and under the program
 			// folder for r519OrAbove.
-			path = ((!r519OrAbove) ? ConfigurationInfo.SiteLocation : "C:\\Program Files (x86)\\zentevik\\psa\\4.2\\etc\\");
-			if (File.Exists(Path.Combine(path, text)))
+			string siteMapFolder = ((!r519OrAbove) ? ConfigurationInfo.SiteLocation : "C:\\Program Files (x86)\\zentevik\\psa\\4.2\\etc\\");
+			if (File.Exists(Path.Combine(siteMapFolder, siteMapFileName)))
 			{
 				XmlDocument xmlDocument = new XmlDocument();
 				// Setting XmlResolver to null stops external DTDs and entities from being fetched
 				// while the file loads.
 				xmlDocument.XmlResolver = null;
-				xmlDocument.Load(path + "\\" + text);
-				foreach (XmlNode item in xmlDocument.DocumentElement.ChildNodes)
+				xmlDocument.Load(siteMapFolder + "\\" + siteMapFileName);
+				foreach (XmlNode section in xmlDocument.DocumentElement.ChildNodes)
 				{
-					string empty = string.Empty;
-					string empty2 = string.Empty;
-					string empty3 = string.Empty;
-					foreach (XmlNode item2 in item)
+					foreach (XmlNode setting in section)
 					{
-						_ = item2.ChildNodes;
-						if (item2.Attributes == null)
+						if (setting.Attributes == null)
 						{
 							continue;
 						}
-						XmlAttribute xmlAttribute = item2.Attributes["symbol"];
+						XmlAttribute xmlAttribute = setting.Attributes["symbol"];
 						if (xmlAttribute != null)
 						{
 							// Only grandchild elements of the root are scanned. When a symbol
 							// repeats, the last occurrence in document order wins.
 							string key = xmlAttribute.Value.ToLower();
-							string value = item2.InnerText.ToString().ToLower().Trim();
+							string value = setting.InnerText.ToLower().Trim();
 							if (validAttributesCollection.ContainsKey(key))
 							{
 								validAttributesCollection[key] = value;
@@ -89,8 +84,8 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 
 		private void ValidateData()
 		{
-			bool flag = false;
-			bool flag2 = false;
+			bool isVpnProfile = false;
+			bool isInternetProfile = false;
 			IPAddress address = null;
 			Uri result = null;
 			// VPN profile: OCM and TA both use https, a literal IP address and port 443, and all
@@ -98,13 +93,13 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 			// "0443" fails, but case does not matter because every value was lowercased.
 			if (validAttributesCollection["__OCM_SCHEME__".ToLower()].Equals("https") && IPAddress.TryParse(validAttributesCollection["__OCM_ADDRESS__".ToLower()], out address) && validAttributesCollection["__OCM_PORT__".ToLower()].Equals("443") && validAttributesCollection["__TA_SCHEME__".ToLower()].Equals("https") && IPAddress.TryParse(validAttributesCollection["__TA_ADDRESS__".ToLower()], out address) && validAttributesCollection["__TA_PORT__".ToLower()].Equals("443") && validAttributesCollection["__RA_SCHEME__".ToLower()].Equals(string.Empty) && validAttributesCollection["__RA_ADDRESS__".ToLower()].Equals(string.Empty) && validAttributesCollection["__RA_PORT__".ToLower()].Equals(string.Empty))
 			{
-				flag = true;
-				flag2 = false;
+				isVpnProfile = true;
+				isInternetProfile = false;
 			}
 			else if (!IPAddress.TryParse(validAttributesCollection["__OCM_ADDRESS__".ToLower()], out address) && Uri.TryCreate(validAttributesCollection["__OCM_SCHEME__".ToLower()] + "://" + validAttributesCollection["__OCM_ADDRESS__".ToLower()], UriKind.Absolute, out result) && result.Scheme == Uri.UriSchemeHttps && validAttributesCollection["__OCM_PORT__".ToLower()].Equals("443") && !IPAddress.TryParse(validAttributesCollection["__TA_ADDRESS__".ToLower()], out address) && Uri.TryCreate(validAttributesCollection["__TA_SCHEME__".ToLower()] + "://" + validAttributesCollection["__TA_ADDRESS__".ToLower()], UriKind.Absolute, out result) && result.Scheme == Uri.UriSchemeHttps && validAttributesCollection["__TA_PORT__".ToLower()].Equals("443") && !IPAddress.TryParse(validAttributesCollection["__RA_ADDRESS__".ToLower()], out address) && Uri.TryCreate(validAttributesCollection["__RA_SCHEME__".ToLower()] + "://" + validAttributesCollection["__RA_ADDRESS__".ToLower()], UriKind.Absolute, out result) && result.Scheme == Uri.UriSchemeHttps && validAttributesCollection["__RA_PORT__".ToLower()].Equals("443"))
 			{
-				flag2 = true;
-				flag = false;
+				isInternetProfile = true;
+				isVpnProfile = false;
 			}
 			else
 			{
@@ -113,23 +108,22 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 				// valid https endpoint, so this branch is broader than the Internet rule.
 				if (validAttributesCollection["__OCM_SCHEME__".ToLower()].Equals("https") && IPAddress.TryParse(validAttributesCollection["__OCM_ADDRESS__".ToLower()], out address) && validAttributesCollection["__OCM_PORT__".ToLower()].Equals("443") && validAttributesCollection["__TA_SCHEME__".ToLower()].Equals("https") && IPAddress.TryParse(validAttributesCollection["__TA_ADDRESS__".ToLower()], out address) && validAttributesCollection["__TA_PORT__".ToLower()].Equals("443") && ((Uri.TryCreate(validAttributesCollection["__RA_SCHEME__".ToLower()] + "://" + validAttributesCollection["__RA_ADDRESS__".ToLower()], UriKind.Absolute, out result) && result.Scheme == Uri.UriSchemeHttps && validAttributesCollection["__RA_PORT__".ToLower()].Equals("443")) || (!validAttributesCollection["__RA_SCHEME__".ToLower()].Equals(string.Empty) || !validAttributesCollection["__RA_ADDRESS__".ToLower()].Equals(string.Empty) || !validAttributesCollection["__RA_PORT__".ToLower()].Equals(string.Empty))))
 				{
-					flag2 = true;
-					flag = true;
+					isInternetProfile = true;
+					isVpnProfile = true;
 				}
 				else
 				{
-					flag2 = false;
-					flag = false;
+					isInternetProfile = false;
+					isVpnProfile = false;
 				}
 			}
-			// flag means the VPN profile applies and flag2 means the Internet profile applies.
-			// Both set means the combined state needs the PSAMerge reset, and neither set means
-			// RCT is unconfigured.
-			if (flag && flag2)
+			// Both profiles set means the combined state needs the PSAMerge reset, and neither set
+			// means RCT is unconfigured.
+			if (isVpnProfile && isInternetProfile)
 			{
 				// These release prefixes take the workaround before the upgrade and all others
 				// after it. StartsWith is a plain prefix test, so "5.4" also matches "5.40".
-				if (relaseNr.StartsWith("5.3.0") || relaseNr.StartsWith("3.2.530") || relaseNr.StartsWith("6.0.530") || relaseNr.StartsWith("5.3.0.3") || relaseNr.StartsWith("5.4") || relaseNr.StartsWith("5.3.1") || relaseNr.StartsWith("3.2.531") || relaseNr.StartsWith("6.0.531") || relaseNr.StartsWith("5.1.531"))
+				if (currentRelease.StartsWith("5.3.0") || currentRelease.StartsWith("3.2.530") || currentRelease.StartsWith("6.0.530") || currentRelease.StartsWith("5.3.0.3") || currentRelease.StartsWith("5.4") || currentRelease.StartsWith("5.3.1") || currentRelease.StartsWith("3.2.531") || currentRelease.StartsWith("6.0.531") || currentRelease.StartsWith("5.1.531"))
 				{
 					Suggestions = "Execute the workaround before upgrade \n\"1. Click on copy workaround button to copy below work around\" \n\"2. Click on windows Start->CMD then,\"\n\"3. Right click on mouse which will paste the workaround text\" \n\"4. Click on Enter on CMD prompt, which will execute command\"\n\"5. After executing the workaround re-run the check and test should pass";
 				}
@@ -140,19 +134,19 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 				Workaround = "Zentevik.SolriLix.Platform.Questra.PSAMerge_cs.exe reset";
 				Status = RunStatus.NeedWorkaround;
 			}
-			else if (flag && !flag2)
+			else if (isVpnProfile && !isInternetProfile)
 			{
 				Suggestions = "No instructions are required, RCT settings enabled for VPN connectivity";
 				Workaround = "No work around required";
 				Status = RunStatus.Success;
 			}
-			else if (!flag && flag2)
+			else if (!isVpnProfile && isInternetProfile)
 			{
 				Suggestions = "No instructions are required, RCT settings enabled for Internet connectivity";
 				Workaround = "No work around required";
 				Status = RunStatus.Success;
 			}
-			else if (!flag && !flag2)
+			else if (!isVpnProfile && !isInternetProfile)
 			{
 				Suggestions = "RCT not configured, \n\"1.Start Service Application and configure remote connection\",\n\"2.Post configuration in service application, re-execute the checks again";
 				Workaround = "No workaroud is required, configure RCT";
