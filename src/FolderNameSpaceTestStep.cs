@@ -28,31 +28,31 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 					Workaround += "\nStep 1: Create new folder.";
 					Workaround += "\nStep 2: Copy the contents of the listed folder into the created new folder.";
 					Workaround += "\nStep 3: Delete the original folder.\n\n";
-					StringBuilder stringBuilder = new StringBuilder();
-					StringBuilder stringBuilder2 = new StringBuilder();
+					StringBuilder defaultDbFolders = new StringBuilder();
+					StringBuilder slotDbFolders = new StringBuilder();
 					// Each folder lands in exactly one group, split on IsDefaultDb, so a section
 					// header is written only when its group has at least one entry.
 					foreach (EntityData item in trailingSpaceFoldersInDb)
 					{
 						if (item.IsDefaultDb)
 						{
-							stringBuilder.AppendLine(TestHelper.GetViewSpecificLabel(item));
+							defaultDbFolders.AppendLine(TestHelper.GetViewSpecificLabel(item));
 						}
 						else
 						{
-							stringBuilder2.AppendLine(TestHelper.GetViewSpecificLabel(item));
+							slotDbFolders.AppendLine(TestHelper.GetViewSpecificLabel(item));
 						}
 					}
-					if (!string.IsNullOrEmpty(stringBuilder.ToString()))
+					if (!string.IsNullOrEmpty(defaultDbFolders.ToString()))
 					{
 						Workaround += TestHelper.DefaultDbIssueHeader;
-						Workaround += stringBuilder.ToString();
+						Workaround += defaultDbFolders.ToString();
 						Workaround += "\n\n";
 					}
-					if (!string.IsNullOrEmpty(stringBuilder2.ToString()))
+					if (!string.IsNullOrEmpty(slotDbFolders.ToString()))
 					{
 						Workaround += TestHelper.SlotDbIssueHeader;
-						Workaround += stringBuilder2.ToString();
+						Workaround += slotDbFolders.ToString();
 					}
 				}
 				else

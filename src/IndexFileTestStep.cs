@@ -69,7 +69,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
                 }
                 else
                 {
-                    string msg2 = "The files mentioned in the below workaround are corrupted and need to be deleted.\nWhen index files are deleted, there will be no loss of examcards.The effect of doing this will change the order of the examcards in the folders.";
+                    string suggestion = "The files mentioned in the below workaround are corrupted and need to be deleted.\nWhen index files are deleted, there will be no loss of examcards.The effect of doing this will change the order of the examcards in the folders.";
 
                     string issueFound = "Delete the following corrupted index files: \n";
 
@@ -78,7 +78,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
                         issueFound += filesWithIssue;
                     }
 
-                    Suggestions = msg2;
+                    Suggestions = suggestion;
                     Workaround = issueFound;
                     Status = RunStatus.NeedWorkaround;
                 }

@@ -132,17 +132,17 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
                 int hashlength = slotHashTable.Count;
                 for (int i = 0; i < hashlength; i++)
                 {
-                    string resf = string.Empty;
+                    string slotPath = string.Empty;
                     if (slotHashTable[i] != null)
                     {
-                        resf = slotHashTable[i].ToString().Trim();
+                        slotPath = slotHashTable[i].ToString().Trim();
                     }
 
                     int number;
-                    string phyName = resf.Substring(resf.LastIndexOf("\\") + 1);
-                    if ((false == resf.EndsWith(@"\...")) && (false == resf.StartsWith("...")) && !Int32.TryParse(resf, out number) && !phyName.TrimStart().StartsWith("Default Database"))
+                    string phyName = slotPath.Substring(slotPath.LastIndexOf("\\") + 1);
+                    if ((false == slotPath.EndsWith(@"\...")) && (false == slotPath.StartsWith("...")) && !Int32.TryParse(slotPath, out number) && !phyName.TrimStart().StartsWith("Default Database"))
                     {
-                        validSlots.Add(resf);
+                        validSlots.Add(slotPath);
                     }
 
                 }

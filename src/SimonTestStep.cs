@@ -15,11 +15,11 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 		{
 			// The Mipnet42 folder is used for R4 or earlier and Mipnet91 otherwise; the default of
 			// true is always overwritten by the constructor.
-			string text = ((!isR4OrEarlier) ? "C:\\Program Files (x86)\\PMS\\Mipnet91" : "C:\\Program Files (x86)\\PMS\\Mipnet42");
-			string text2 = "Zentevik.SolriLix.FieldService.SimonPrepUtil_cs.exe.config";
+			string mipnetFolder = ((!isR4OrEarlier) ? "C:\\Program Files (x86)\\PMS\\Mipnet91" : "C:\\Program Files (x86)\\PMS\\Mipnet42");
+			string configFileName = "Zentevik.SolriLix.FieldService.SimonPrepUtil_cs.exe.config";
 			// The step passes when the config file is already in g:\site, or when the source
 			// install folder has no such file to copy.
-			if (File.Exists(Path.Combine("g:\\site", text2)) || !File.Exists(Path.Combine(text, text2)))
+			if (File.Exists(Path.Combine("g:\\site", configFileName)) || !File.Exists(Path.Combine(mipnetFolder, configFileName)))
 			{
 				Status = RunStatus.Success;
 				Suggestions = "No Workaround Required";
@@ -27,7 +27,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 			}
 			else
 			{
-				Suggestions = "Copy the file \"Zentevik.SolriLix.FieldService.SimonPrepUtil_cs.exe.config\"\nfrom " + text + "\nto G:\\site";
+				Suggestions = "Copy the file \"Zentevik.SolriLix.FieldService.SimonPrepUtil_cs.exe.config\"\nfrom " + mipnetFolder + "\nto G:\\site";
 				Workaround = "";
 				Status = RunStatus.NeedWorkaround;
 			}

@@ -44,12 +44,12 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
                     else
                     {
                         Workaround = data;
-                        string msg1 = "1. Copy the text from the workaround. \n" +
+                        string suggestionFormat = "1. Copy the text from the workaround. \n" +
                             "2. Open for editing the file {0}\n" +
                             "3. Replace contents of file with workaround text.\n" +
                             "4. Save the file";
 
-                        Suggestions = string.Format(msg1, slotInformationFile);
+                        Suggestions = string.Format(suggestionFormat, slotInformationFile);
                         Status = RunStatus.NeedWorkaround;
                     }
                 }
@@ -75,7 +75,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
         private string GetUpdatedSlotData(string slotXmlFile)
         {
             string contentToWrite = string.Empty;
-            Hashtable sloInformation = null;
+            Hashtable slotInformation = null;
             bool hasChanged = false;
             this.hasLanguageTranslationIssue = false;
             try
@@ -96,20 +96,20 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
                     // The shared binder limits the file to core-library collection and primitive
                     // types, so a Hashtable of strings loads but custom types are rejected.
                     sf.Binder = new IndexFileTestStep.VersionUpdaterDeserializationBinder();
-                    sloInformation = (Hashtable)sf.Deserialize(ms);
+                    slotInformation = (Hashtable)sf.Deserialize(ms);
                 }
 
                 // Assumes integer keys 0..Count-1; a missing key makes the indexer return null and
                 // ToString throw.
-                for (int i = 0; i < sloInformation.Count; i++)
+                for (int i = 0; i < slotInformation.Count; i++)
                 {
-                    string value = sloInformation[i].ToString().Trim();
+                    string value = slotInformation[i].ToString().Trim();
                     //If xml points to 'database\<label>\...' then replace it with '...'.
                     if (value.EndsWith(@"\" + ConfigurationInfo.DefaultSlotName) ||
                        value.StartsWith(ConfigurationInfo.DefaultSlotName + "_") ||
                        value.Contains(@"\" + ConfigurationInfo.DefaultSlotName + "_"))
                     {
-                        sloInformation[i] = ConfigurationInfo.DefaultSlotName;
+                        slotInformation[i] = ConfigurationInfo.DefaultSlotName;
                         // Entries are normalized for every target, but only a 5.3.0 target treats
                         // that as a change needing a workaround.
                         if (this.targetRelease == "5.3.0")
@@ -139,7 +139,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
 
                     // Only slot 0, the default database location, is checked for a folder name in
                     // the Explorer display language.
-                    string locationPath = sloInformation[0].ToString();
+                    string locationPath = slotInformation[0].ToString();
 
                     if (!locationPath.Contains("Default Database"))
                     {
@@ -160,7 +160,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
                             this.hasLanguageTranslationIssue = true;
                         }
 
-                        sloInformation[0] = locationPath;
+                        slotInformation[0] = locationPath;
                     }
                 }
 
@@ -171,7 +171,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
                     using (MemoryStream ms1 = new MemoryStream())
                     {
                         SoapFormatter sf = new SoapFormatter();
-                        sf.Serialize(ms1, sloInformation);
+                        sf.Serialize(ms1, slotInformation);
                         ms1.Position = 0;
                         using (StreamReader reader = new StreamReader(ms1))
                         {

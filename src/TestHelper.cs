@@ -192,7 +192,7 @@ namespace Zentevik.SolriLix.Platform.FSEUpgradeVerification
             bool currentSystemDoesNotContainEcRill = scenario2 && !scenario2A;
             List<TestSteps> validScenarios = new List<TestSteps>();
 
-            if (includeLanguageTranslationTest == true)
+            if (includeLanguageTranslationTest)
             {
                 validScenarios.Add(new SlotInfoTestStep(slotXmlFile, targetRelease));
             }
